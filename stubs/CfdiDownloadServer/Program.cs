@@ -67,10 +67,10 @@ namespace CfdiDownloadServer
                     if (!int.TryParse(Header("X-Algorithm"), out int algorithm) || !Enum.IsDefined(typeof(AsymmetricEncryptionAlgorithm), algorithm))
                         throw new BadHttpRequestException("X-Algorithm is not a known algorithm", 400);
                 }
-                else if (Header("X-CertificateName") != "")
+                else if (Header("X-CertificateName") is string name && name != "")
                 {
-                    if (!configurations.ContainsKey(Header("X-CertificateName")))
-                        throw new BadHttpRequestException($"certificate {Header("X-CertificateName")} not found", 404);
+                    if (!configurations.ContainsKey(name))
+                        throw new BadHttpRequestException($"certificate {name} not found", 404);
                 }
                 else if (!configurations.Values.Any(c => c.RFC == rfc))
                 {

@@ -22,6 +22,7 @@ namespace LanvoDor.CfdiDownload.Client.Tests
         private readonly MassiveDownloadClient _massive = new MassiveDownloadClient(Host, Token);
         private readonly ISVDownloadClient _isv = new ISVDownloadClient(Host, Token);
         private readonly string _rfc = Guid.NewGuid().ToString("N").Substring(0, 12).ToUpperInvariant();
+        private string CertificateName => "fiel-" + _rfc;
 
         private static string StartServer()
         {
@@ -55,10 +56,15 @@ namespace LanvoDor.CfdiDownload.Client.Tests
             return records;
         }
 
+        private Task SaveCertificateAsync()
+        {
+            return _massive.SaveConfigurationAsync(_rfc, CertificateName, new FIELMetadataDTO());
+        }
+
         private async Task<Guid> RequestByNameAsync()
         {
-            await _massive.SaveConfigurationAsync(_rfc, "fiel-" + _rfc, new FIELMetadataDTO());
-            return await _massive.RequestDownloadAsync("fiel-" + _rfc, "cGFzcw==", "a2V5", Request());
+            await SaveCertificateAsync();
+            return await _massive.RequestDownloadAsync(CertificateName, "cGFzcw==", "a2V5", Request());
         }
 
         [Fact]
@@ -77,7 +83,7 @@ namespace LanvoDor.CfdiDownload.Client.Tests
             var missing = await Assert.ThrowsAsync<ApiCallException>(() => _massive.RequestDownloadAsync("cGFzcw==", "a2V5", Request()));
             Assert.Equal(404, missing.StatusCode);
 
-            await _massive.SaveConfigurationAsync(_rfc, "fiel-" + _rfc, new FIELMetadataDTO());
+            await SaveCertificateAsync();
             Guid operationID = await _massive.RequestDownloadAsync(new byte[] { 1 }, new byte[] { 2 }, Request());
 
             Assert.NotEqual(Guid.Empty, operationID);
@@ -116,11 +122,11 @@ namespace LanvoDor.CfdiDownload.Client.Tests
         [Fact]
         public async Task ListDownloadRequestsOfInstance()
         {
-            await _massive.SaveConfigurationAsync(_rfc, "fiel-" + _rfc, new FIELMetadataDTO());
+            await SaveCertificateAsync();
             Guid instanceID = Guid.NewGuid();
             var made = new List<Guid>();
             for (int i = 0; i < 3; i++)
-                made.Add(await _massive.RequestDownloadAsync("fiel-" + _rfc, "cGFzcw==", "a2V5", Request(instanceID)));
+                made.Add(await _massive.RequestDownloadAsync(CertificateName, "cGFzcw==", "a2V5", Request(instanceID)));
 
             var all = await _massive.GetDownloadRequestAsync(instanceID);
             var page = await _massive.GetDownloadRequestAsync(instanceID, 1, 1, "ID", false);
@@ -149,7 +155,7 @@ namespace LanvoDor.CfdiDownload.Client.Tests
             var saved = await SaveMetadataAsync("A", "B");
             Guid operationID = await RequestByNameAsync();
 
-            var urls = await _massive.GetAllAsync("fiel-" + _rfc, "cGFzcw==", "a2V5", operationID);
+            var urls = await _massive.GetAllAsync(CertificateName, "cGFzcw==", "a2V5", operationID);
 
             Assert.Single(urls.MetadataURLs);
             Assert.Equal(saved.Select(m => $"{Host}/api/MassiveDownload/Files/{operationID}/{m.UUID}.xml").OrderBy(url => url), urls.CfdiURLs.OrderBy(url => url));
