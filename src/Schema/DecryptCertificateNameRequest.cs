@@ -42,11 +42,11 @@ namespace LanvoDor.CfdiDownload.Client.Schema
         /// </summary>
         internal Dictionary<string,string> ToHttpHeaders()
         {
-            var sUtilsDictionary = new Dictionary<string, string>();
-            sUtilsDictionary.Add("X-CertificateName",CertificateName);
-            sUtilsDictionary.Add("X-PassPhrase", EncryptedPassPhrase);
-            sUtilsDictionary.Add("X-TransportKey", EncryptedTransportKey);
-            return sUtilsDictionary;
+            var headers = new Dictionary<string, string>();
+            headers.Add("X-CertificateName",CertificateName);
+            headers.Add("X-PassPhrase", EncryptedPassPhrase);
+            headers.Add("X-TransportKey", EncryptedTransportKey);
+            return headers;
         }
     }
 }

@@ -59,20 +59,20 @@ namespace LanvoDor.CfdiDownload.Client.Schema
 
         internal Dictionary<string, string> ToHttpHeaders()
         {
-            var sUtilsDictionary = new Dictionary<string,string>();
+            var headers = new Dictionary<string,string>();
             // The certificate, private key and algorithm headers are added only when a certificate
             // is present; otherwise WrappingAlgorithm is ignored.
             if (!String.IsNullOrEmpty(EncryptedCertificate))
             {
-                sUtilsDictionary.Add("X-Certificate", EncryptedCertificate);
-                sUtilsDictionary.Add("X-PrivateKey", EncryptedPrivateKey);
+                headers.Add("X-Certificate", EncryptedCertificate);
+                headers.Add("X-PrivateKey", EncryptedPrivateKey);
                 // The algorithm is sent as its integer enum value, so reordering the enum would
                 // change what the server receives.
-                sUtilsDictionary.Add("X-Algorithm", ((int)WrappingAlgorithm).ToString());
+                headers.Add("X-Algorithm", ((int)WrappingAlgorithm).ToString());
             }
-            sUtilsDictionary.Add("X-PassPhrase", EncryptedPassPhrase);
-            sUtilsDictionary.Add("X-TransportKey", EncryptedTransportKey);
-            return sUtilsDictionary;
+            headers.Add("X-PassPhrase", EncryptedPassPhrase);
+            headers.Add("X-TransportKey", EncryptedTransportKey);
+            return headers;
         }
     }
 }
