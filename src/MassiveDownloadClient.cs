@@ -132,8 +132,7 @@ namespace LanvoDor.CfdiDownload.Client
                 throw new ApiCallException(content, (int)response.StatusCode);
             // Only the operation identifier is kept; a body of "null" would fail here with a null
             // reference.
-            var operationID = JsonConvert.DeserializeObject<DownloadResponse>(content).OperationID;
-            return operationID;
+            return JsonConvert.DeserializeObject<DownloadResponse>(content).OperationID;
         }
 
         public async Task<Guid> RequestDownloadAsync(DecryptCertificateNameRequest decryptCertificate,
@@ -145,8 +144,7 @@ namespace LanvoDor.CfdiDownload.Client
             string content = await response.Content.ReadAsStringAsync();
             if (!response.IsSuccessStatusCode)
                 throw new ApiCallException(content, (int)response.StatusCode);
-            var operationID = JsonConvert.DeserializeObject<DownloadResponse>(content).OperationID;
-            return operationID;
+            return JsonConvert.DeserializeObject<DownloadResponse>(content).OperationID;
         }
 
         /// <summary>
@@ -155,8 +153,7 @@ namespace LanvoDor.CfdiDownload.Client
         public async Task<List<DownloadRequestResult>> GetDownloadRequestAsync(Guid instanceID)
         {
             string token = null;
-            List<DownloadRequestResult> results = await GetDownloadRequestAsync(instanceID, token);
-            return results;
+            return await GetDownloadRequestAsync(instanceID, token);
         }
 
         public async Task<List<DownloadRequestResult>> GetDownloadRequestAsync(Guid instanceID, string authorization)
@@ -247,8 +244,7 @@ namespace LanvoDor.CfdiDownload.Client
         public async Task<OperationMetadataResult> GetMetadata(Guid operationID, string filterText, PagingParams pagingParams = null, string authorization = null)
         {
             OperationMetadataRequest request = new OperationMetadataRequest(operationID, filterText, pagingParams);
-            OperationMetadataResult results = await GetMetadata(request, authorization);
-            return results;
+            return await GetMetadata(request, authorization);
         }
 
         /// <summary>
